@@ -227,7 +227,7 @@ namespace K6PMThermalViewer
                     {
                         for (int t = 0; t < iNumOfTimeStamp; t++)
                         {
-                            dynamic objTempVal = rTimeStamp.Offset[t + 1, 1026 + (s * 1025)].Value; // Number of Vertex = 1024+2(Gap⇒(Temp+date))
+                            dynamic objTempVal = rTimeStamp.Offset[t + 1, 1026 + (s * 1026)].Value; // Number of Vertex = 1024+2(Gap⇒(Temp+date))
                             // An empty internal-temperature cell counts as 0.
                             if (objTempVal == null)
                             {
@@ -239,8 +239,9 @@ namespace K6PMThermalViewer
                                 if (Double.TryParse(_tmp, NumberStyles.Number, CultureInfo.InvariantCulture, out myDataFormat.stCellTemp[s].dInterTemp_[t, 0]))
                                 {
                                     // Internal Temperature Value property : NumberDecimalDigits=2
-                                    Match _match = Regex.Match(_tmp, "[.,\']"); // Japanese use comma
-                                    myDataFormat.stCellTemp[s].dInterTemp_[t, 0] /= Math.Pow(10, (_tmp.Length - _match.Index - 1));
+                                    Match _match = Regex.Match(_tmp, "[,]"); // only a decimal comma, as for the pixels
+                                    if (_match.Success)
+                                        myDataFormat.stCellTemp[s].dInterTemp_[t, 0] /= Math.Pow(10, (_tmp.Length - _match.Index - 1));
                                 }
                                 else
                                 {
