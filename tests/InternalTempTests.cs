@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Xunit;
 
 namespace K6PMThermalViewer.Tests
@@ -12,7 +11,7 @@ namespace K6PMThermalViewer.Tests
             // Sensor 1's hot row holds its internal temperature as text with a comma.
             object[,] interTemps = { { 25.5, "25,35", 25.5 }, { 30.0, 30.0, 31.5 } };
             double[,] interValues = { { 25.5, 25.35, 25.5 }, { 30.0, 30.0, 31.5 } };
-            var app = Viewer.Workbook("K6PM_test", new[] { "Sensor No.1", "Sensor No.2" }, Viewer.Times.Cast<object>().ToArray(),
+            var app = Viewer.Workbook("K6PM_test", new[] { "Sensor No.1", "Sensor No.2" }, Viewer.Times,
                 Viewer.HotSpots, (s, t) => interTemps[s, t]);
             using (FormMain form = Viewer.Open(app))
             {

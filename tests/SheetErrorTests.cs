@@ -14,7 +14,7 @@ namespace K6PMThermalViewer.Tests
         [Fact]
         public void NoSensorLabelLeavesTheListEmpty()
         {
-            using (FormMain form = open(new[] { "Probe 1" }, Viewer.Times.Cast<object>().ToArray(), Viewer.HotSpots))
+            using (FormMain form = open(new[] { "Probe 1" }, Viewer.Times, Viewer.HotSpots))
             {
                 Assert.Equal(Properties.Resources.ErrSensLabelNF, Viewer.Error(form));
                 Assert.Empty(Viewer.Rows(form));
@@ -24,7 +24,7 @@ namespace K6PMThermalViewer.Tests
         [Fact]
         public void SensorNumberOutOfRangeIsLeftOut()
         {
-            using (FormMain form = open(new[] { "Sensor No.1", "Sensor No.32" }, Viewer.Times.Cast<object>().ToArray(), Viewer.HotSpots))
+            using (FormMain form = open(new[] { "Sensor No.1", "Sensor No.32" }, Viewer.Times, Viewer.HotSpots))
             {
                 Assert.Equal(Properties.Resources.ErrSensNumInv, Viewer.Error(form));
                 Assert.Equal(Enumerable.Repeat("1", 16), Viewer.Rows(form).Select(r => r[0]));

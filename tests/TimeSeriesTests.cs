@@ -53,7 +53,7 @@ namespace K6PMThermalViewer.Tests
         [Fact]
         public void WithNoK6PMSheetAddsNoSheet()
         {
-            Excel.Application app = Viewer.Workbook("Data", new[] { "Sensor No.1" }, Viewer.Times.Cast<object>().ToArray(), Viewer.HotSpots, (s, t) => 25.0);
+            Excel.Application app = Viewer.Workbook("Data", new[] { "Sensor No.1" }, Viewer.Times, Viewer.HotSpots, (s, t) => 25.0);
             using (FormMain form = Viewer.Open(app))
             {
                 Viewer.List(form).Items[0].Selected = true;

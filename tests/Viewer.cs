@@ -14,7 +14,7 @@ namespace K6PMThermalViewer.Tests
     // Opens FormMain as the add-in does, on sheets built through the Excel stand-in.
     static class Viewer
     {
-        public static readonly DateTime[] Times = { new DateTime(2026, 12, 1, 10, 0, 0), new DateTime(2026, 12, 1, 10, 0, 10), new DateTime(2026, 12, 1, 10, 0, 20) };
+        public static readonly object[] Times = { new DateTime(2026, 12, 1, 10, 0, 0), new DateTime(2026, 12, 1, 10, 0, 10), new DateTime(2026, 12, 1, 10, 0, 20) };
 
         // Sensor 1 is hot (40) in segment 6 at row 1, sensor 2 (45) in segment 11 at row 2.
         public static double HotSpots(int s, int t, int p)
@@ -56,7 +56,7 @@ namespace K6PMThermalViewer.Tests
 
         public static Excel.Application TwoSensors()
         {
-            return Workbook("K6PM_test", new[] { "Sensor No.1", "Sensor No.2" }, Times.Cast<object>().ToArray(), HotSpots, (s, t) => 25.0 + s);
+            return Workbook("K6PM_test", new[] { "Sensor No.1", "Sensor No.2" }, Times, HotSpots, (s, t) => 25.0 + s);
         }
 
         public static FormMain Open(Excel.Application app)
