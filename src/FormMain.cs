@@ -58,6 +58,9 @@ namespace K6PMThermalViewer
         {
             string _measureTarget = sSensLabel;
 
+            // The static list is cleared first so a reopened form does not keep old sensors, even
+            // on a sheet without the label.
+            iSensNumList.Clear();
             // A partial, case-insensitive match, searched by rows starting after A1, so a cell
             // such as "Sensor No.12" is found.
             rSensNum = ws.Cells.Find(sSensLabel, ws.Cells[1, 1], Excel.XlFindLookIn.xlValues, Excel.XlLookAt.xlPart, Excel.XlSearchOrder.xlByRows, Excel.XlSearchDirection.xlNext, false, false, false);
@@ -68,12 +71,10 @@ namespace K6PMThermalViewer
             }
 
             //--- auto detect column size of Sensor Number
-            iSensNumList.Clear();
             int columnIndex = 0;
             string _tm = "";
             string _val = "";
-            // Walks right along the label row and stops at the first empty cell. The static list
-            // is cleared first so a reopened form does not keep old sensors.
+            // Walks right along the label row and stops at the first empty cell.
             while (ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value != null)
             {
                 _tm = ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value;
@@ -102,8 +103,9 @@ namespace K6PMThermalViewer
             {
                 if (rTimeStamp == null)
                 {
-                    // time value col not fonud : default A7 downward
-                    iNumOfTimeStamp = ws.Cells[7, 0].End(Excel.XlDirection.xlDown).Row - 7;
+                    // time value col not fonud : default A7 downward, read as if "Time" stood in A6
+                    rTimeStamp = ws.Cells[6, 1];
+                    iNumOfTimeStamp = ws.Cells[7, 1].End(Excel.XlDirection.xlDown).Row - 6;
                     labError.Text = Properties.Resources.ErrTimeLabelNF;
                 }
                 else
@@ -163,7 +165,7 @@ namespace K6PMThermalViewer
                         //---- get Time Stamp of each Sensor for each Row
                         dynamic objTimeStamp = rTimeStamp.Offset[t + 1, 0].Value;
                         DateTime tmTimeStamp = new DateTime();
-                        if (DateTime.TryParse(objTimeStamp.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tmTimeStamp))
+                        if (DateTime.TryParse(objTimeStamp?.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tmTimeStamp))
                         {
                             myDataFormat.stCellTemp[s].sTimeStamp_[t, 0] = tmTimeStamp;
                         }
@@ -185,9 +187,9 @@ namespace K6PMThermalViewer
                         // sensor's. Sensor index 2 starts at anchor column + 2052.
                         dynamic objPxArr = ws.Range[ws.Cells[rPresentPoint.Row, rPresentPoint.Column + (s * 1026)], ws.Cells[rPresentPoint.Row + iNumOfTimeStamp - 1, rPresentPoint.Column + 1024 - 1 + (s * 1026)]].Value2;
                         // Value2 of a multi-cell range is a 1-based [rows, columns] array. It is
-                        // used only when its size matches the allocated pixel array; otherwise the
-                        // pixels stay 0.
-                        if (objPxArr != null && objPxArr.Length == myDataFormat.stCellTemp[s].dPixelTemp_.Length)
+                        // used only when its size matches the rows in use, which an unparsed time
+                        // may have cut below the allocated pixel array; otherwise the pixels stay 0.
+                        if (objPxArr != null && objPxArr.Length == iNumOfTimeStamp * 1024)
                         {
                             for (int t = 0; t < iNumOfTimeStamp; t++)
                             {
@@ -219,8 +221,9 @@ namespace K6PMThermalViewer
                     {
                         Console.WriteLine(ex.Message);
                         labError.Text = Properties.Resources.ErrPixelTempLF;
-                        // Stops reading the remaining sensors.
-                        break;
+                        // Stops reading this sensor; the remaining sensors are still allocated and
+                        // read, as the later steps use every sensor in the list.
+                        continue;
                     }
                     //---- Internal Temperature
                     try

@@ -61,8 +61,7 @@ namespace K6PMThermalViewer.Tests
 
         public static FormMain Open(Excel.Application app)
         {
-            // The add-in's statics outlive a form: each test starts as a freshly loaded add-in.
-            FormMain.iSensNumList.Clear();
+            // The selected sensor outlives a form: each test starts as a freshly loaded add-in.
             FormMain.iSelectedSens = 0;
             return new ThisAddIn(app).btThermalViewerClick();
         }
