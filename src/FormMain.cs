@@ -541,6 +541,15 @@ namespace K6PMThermalViewer
                     // With no such sheet, nothing is added and the flag stays false.
                     if (item.IndexOf("K6PM_") >= 0)
                     {
+                        // Excel refuses a second sheet of the same name, so the sheet that an
+                        // earlier viewer added is reused.
+                        if (_nameList.Contains("SegTemp(byThermalViewer)"))
+                        {
+                            sNewWsName = "SegTemp(byThermalViewer)";
+                            iSegWsIndex = _nameList.IndexOf(sNewWsName) + 1;
+                            bAddSheetDone = true;
+                            break;
+                        }
                         // add Sheet
                         dynamic _targetSheet = app.Worksheets[j];
                         app.Worksheets.Add(After: _targetSheet);

@@ -37,6 +37,24 @@ namespace K6PMThermalViewer.Tests
         }
 
         [Fact]
+        public void ReopenedViewerReusesTheSegmentSheet()
+        {
+            Excel.Application app = Viewer.TwoSensors();
+            using (FormMain form = Viewer.Open(app))
+            {
+                Viewer.Click(form, "btTimeSeries");
+            }
+            using (FormMain form = Viewer.Open(app))
+            {
+                Viewer.List(form).Items[0].Selected = true;
+                Viewer.Click(form, "btTimeSeries");
+                Assert.Equal(2, app.Worksheets.Count);
+                Assert.Single(((Excel.Worksheet)app.Worksheets[2]).ChartObjects());
+                Assert.Equal("", Viewer.Error(form));
+            }
+        }
+
+        [Fact]
         public void WithNoRowSelectedWritesDataButNoChart()
         {
             Excel.Application app = Viewer.TwoSensors();

@@ -34,7 +34,7 @@ namespace Microsoft.Office.Interop.Excel
         // Inserts a new sheet right after the one given, or first when none is given.
         public Worksheet Add(object After = null)
         {
-            Worksheet ws = new Worksheet { Name = "Sheet" + (_sheets.Count + 1) };
+            Worksheet ws = new Worksheet { Name = "Sheet" + (_sheets.Count + 1), sheets = _sheets };
             _sheets.Insert(After == null ? 0 : _sheets.IndexOf((Worksheet)After) + 1, ws);
             return ws;
         }
@@ -46,8 +46,22 @@ namespace Microsoft.Office.Interop.Excel
         internal const int MaxColumns = 16384;
         internal readonly Dictionary<(int Row, int Column), object> values = new Dictionary<(int Row, int Column), object>();
         private readonly ChartObjects _chartObjects = new ChartObjects();
+        internal List<Worksheet> sheets = new List<Worksheet>();
+        private string _name;
 
-        public string Name { get; set; }
+        // As Excel, a name that another sheet of the workbook holds, case ignored, is refused.
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                if (sheets.Any(ws => ws != this && string.Equals(ws.Name, value, StringComparison.OrdinalIgnoreCase)))
+                {
+                    throw new COMException("That name is already taken.", unchecked((int)0x800A03EC));
+                }
+                _name = value;
+            }
+        }
 
         public Range Cells => new Range(this, 1, 1, MaxRows, MaxColumns);
 
