@@ -543,10 +543,10 @@ namespace K6PMThermalViewer
                     {
                         // Excel refuses a second sheet of the same name, so the sheet that an
                         // earlier viewer added is reused.
-                        if (_nameList.Contains("SegTemp(byThermalViewer)"))
+                        sNewWsName = "SegTemp(byThermalViewer)";
+                        iSegWsIndex = _nameList.IndexOf(sNewWsName) + 1;
+                        if (iSegWsIndex > 0)
                         {
-                            sNewWsName = "SegTemp(byThermalViewer)";
-                            iSegWsIndex = _nameList.IndexOf(sNewWsName) + 1;
                             bAddSheetDone = true;
                             break;
                         }
