@@ -104,7 +104,7 @@ namespace K6PMThermalViewer
             this.MaximizeBox = false;
             this.Name = "FormMain";
             this.Text = "K6PM Thermal Viewer";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.FormMain_Load);
             this.ResumeLayout(false);
 
         }

@@ -33,7 +33,7 @@ namespace K6PMThermalViewer
             InitializeComponent();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void FormMain_Load(object sender, EventArgs e)
         {
             Excel.Worksheet mActiveWorksheet = Globals.ThisAddIn.Application.ActiveSheet as Excel.Worksheet;
             mActiveWorksheet.Range["A1"].Select();
@@ -72,16 +72,16 @@ namespace K6PMThermalViewer
 
             //--- auto detect column size of Sensor Number
             int columnIndex = 0;
-            string _tm = "";
+            string _cellText = "";
             string _val = "";
             // Walks right along the label row and stops at the first empty cell.
             while (ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value != null)
             {
-                _tm = ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value;
-                if (_tm.IndexOf(_measureTarget) >= 0)
+                _cellText = ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value;
+                if (_cellText.IndexOf(_measureTarget) >= 0)
                 {
                     // Takes the text after the label's length, e.g. "Sensor No.12" gives "12".
-                    _val = _tm.Substring(_measureTarget.Length, _tm.Length - _measureTarget.Length);
+                    _val = _cellText.Substring(_measureTarget.Length, _cellText.Length - _measureTarget.Length);
                     // Only sensor numbers 1 to 31 are kept; btThermalImageClick and
                     // setChartToSheet accept the same range.
                     if (Convert.ToInt32(_val) >= 1 && Convert.ToInt32(_val) <= 31)
@@ -155,7 +155,7 @@ namespace K6PMThermalViewer
                     myDataFormat.stCellTemp[s] = new myDataFormat.CellTemp
                     {
                         iSensNum_ = iSensNumList[s],
-                        sTimeStamp_ = new DateTime[iNumOfTimeStamp, 1],
+                        dtTimeStamp_ = new DateTime[iNumOfTimeStamp, 1],
                         dPixelTemp_ = new double[iNumOfTimeStamp, 1024],
                         dInterTemp_ = new double[iNumOfTimeStamp, 1]
                     };
@@ -167,7 +167,7 @@ namespace K6PMThermalViewer
                         DateTime tmTimeStamp = new DateTime();
                         if (DateTime.TryParse(objTimeStamp?.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tmTimeStamp))
                         {
-                            myDataFormat.stCellTemp[s].sTimeStamp_[t, 0] = tmTimeStamp;
+                            myDataFormat.stCellTemp[s].dtTimeStamp_[t, 0] = tmTimeStamp;
                         }
                         else
                         {
@@ -279,14 +279,14 @@ namespace K6PMThermalViewer
                     myDataFormat.stSegTemp[s] = new myDataFormat.SegTemp
                     {
                         iSensNum_ = iSensNumList[s],
-                        sTimeStamp_ = new DateTime[iNumOfTimeStamp],
+                        dtTimeStamp_ = new DateTime[iNumOfTimeStamp],
                         dSegTemp_ = new double[iNumOfTimeStamp, 16],
                         dInterTemp_ = new double[iNumOfTimeStamp]
                     };
 
                     for (int t = 0; t < iNumOfTimeStamp; t++)
                     {
-                        myDataFormat.stSegTemp[s].sTimeStamp_[t] = myDataFormat.stCellTemp[s].sTimeStamp_[t, 0];
+                        myDataFormat.stSegTemp[s].dtTimeStamp_[t] = myDataFormat.stCellTemp[s].dtTimeStamp_[t, 0];
                         myDataFormat.stSegTemp[s].dInterTemp_[t] = myDataFormat.stCellTemp[s].dInterTemp_[t, 0];
                         for (int sg = 0; sg < 16; sg++)
                         {
@@ -383,7 +383,7 @@ namespace K6PMThermalViewer
                         {
                             iSensNum_ = iSensNumList[s],
                             iSegNum_ = i + 1,
-                            sTimeStamp_ = myDataFormat.stSegTemp[s].sTimeStamp_[_tmpIndex],
+                            dtTimeStamp_ = myDataFormat.stSegTemp[s].dtTimeStamp_[_tmpIndex],
                             dMaxTemp_ = myDataFormat.stSegTemp[s].dSegTemp_[_tmpIndex, i],
                             dMaxAmbientTempGap_ = (double)(_tmpGap / 100.0),
                             iIndexOnData_ = _tmpIndex
@@ -407,7 +407,7 @@ namespace K6PMThermalViewer
                                                                                         , myDataFormat.stListData[i].iSegNum_.ToString()
                                                                                         , myDataFormat.stListData[i].dMaxTemp_.ToString("F1")
                                                                                         , myDataFormat.stListData[i].dMaxAmbientTempGap_.ToString("F1")
-                                                                                        , myDataFormat.stListData[i].sTimeStamp_.ToString() }));
+                                                                                        , myDataFormat.stListData[i].dtTimeStamp_.ToString() }));
                 }
                 lvMain.Columns.Add("Sensor", 100, HorizontalAlignment.Left);
                 lvMain.Columns.Add("Segment", 100, HorizontalAlignment.Left);
@@ -622,7 +622,7 @@ namespace K6PMThermalViewer
             {
                 for (int j = 0; j < iNumOfTimeStamp; j++)
                 {
-                    _strArr[j, 0] = myDataFormat.stSegTemp[i].sTimeStamp_[j].ToString();
+                    _strArr[j, 0] = myDataFormat.stSegTemp[i].dtTimeStamp_[j].ToString();
                 }
                 // Writing a [rows, 1] array to the whole range sets every cell in one call.
                 ws.Range[ws.Cells[7, 1 + (i * 18)], ws.Cells[7 + iNumOfTimeStamp - 1, 1 + (i * 18)]].Value = _strArr;

@@ -21,9 +21,9 @@ namespace K6PMThermalViewer
                 {
                     continue;
                 }
-                for (int t = 0; t < cellTemp.sTimeStamp_.GetLength(0); t++)
+                for (int t = 0; t < cellTemp.dtTimeStamp_.GetLength(0); t++)
                 {
-                    if (cellTemp.sTimeStamp_[t, 0].ToString() == sTimeStamp)
+                    if (cellTemp.dtTimeStamp_[t, 0].ToString() == sTimeStamp)
                     {
                         imgThermal.Source = makeThermalImage(cellTemp.dPixelTemp_, t);
                         return;

@@ -8,7 +8,7 @@ namespace K6PMThermalViewer.Data
         public struct CellTemp
         {
             public int iSensNum_;
-            public DateTime[,] sTimeStamp_;
+            public DateTime[,] dtTimeStamp_;
             public double[,] dPixelTemp_;
             public double[,] dInterTemp_;
         }
@@ -17,7 +17,7 @@ namespace K6PMThermalViewer.Data
         public struct SegTemp
         {
             public int iSensNum_;
-            public DateTime[] sTimeStamp_;
+            public DateTime[] dtTimeStamp_;
             public double[,] dSegTemp_;
             public double[] dInterTemp_;
         }
@@ -27,7 +27,7 @@ namespace K6PMThermalViewer.Data
         {
             public int iSensNum_;
             public int iSegNum_;
-            public DateTime sTimeStamp_;
+            public DateTime dtTimeStamp_;
             public double dMaxTemp_;
             public double dMaxAmbientTempGap_;
             public int iIndexOnData_;
