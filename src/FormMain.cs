@@ -56,8 +56,6 @@ namespace K6PMThermalViewer
         }
         private void getSensorNumberListFromSheet(Excel.Worksheet ws)
         {
-            string _measureTarget = sSensLabel;
-
             // The static list is cleared first so a reopened form does not keep old sensors, even
             // on a sheet without the label.
             iSensNumList.Clear();
@@ -78,10 +76,10 @@ namespace K6PMThermalViewer
             while (ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value != null)
             {
                 _cellText = ws.Cells[rSensNum.Row, rSensNum.Column + columnIndex].value;
-                if (_cellText.IndexOf(_measureTarget) >= 0)
+                if (_cellText.IndexOf(sSensLabel) >= 0)
                 {
                     // Takes the text after the label's length, e.g. "Sensor No.12" gives "12".
-                    _val = _cellText.Substring(_measureTarget.Length, _cellText.Length - _measureTarget.Length);
+                    _val = _cellText.Substring(sSensLabel.Length, _cellText.Length - sSensLabel.Length);
                     // Only sensor numbers 1 to 31 are kept; btThermalImageClick and
                     // setChartToSheet accept the same range.
                     if (Convert.ToInt32(_val) >= 1 && Convert.ToInt32(_val) <= 31)
@@ -165,7 +163,7 @@ namespace K6PMThermalViewer
                         //---- get Time Stamp of each Sensor for each Row
                         dynamic objTimeStamp = rTimeStamp.Offset[t + 1, 0].Value;
                         DateTime tmTimeStamp = new DateTime();
-                        if (DateTime.TryParse(objTimeStamp?.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tmTimeStamp))
+                        if (DateTime.TryParse(objTimeStamp?.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.None, out tmTimeStamp))
                         {
                             myDataFormat.stCellTemp[s].dtTimeStamp_[t, 0] = tmTimeStamp;
                         }
@@ -385,7 +383,7 @@ namespace K6PMThermalViewer
                             iSegNum_ = i + 1,
                             dtTimeStamp_ = myDataFormat.stSegTemp[s].dtTimeStamp_[_tmpIndex],
                             dMaxTemp_ = myDataFormat.stSegTemp[s].dSegTemp_[_tmpIndex, i],
-                            dMaxAmbientTempGap_ = (double)(_tmpGap / 100.0),
+                            dMaxAmbientTempGap_ = _tmpGap / 100.0,
                             iIndexOnData_ = _tmpIndex
                         };
                     }
@@ -554,7 +552,6 @@ namespace K6PMThermalViewer
                         dynamic _targetSheet = app.Worksheets[j];
                         app.Worksheets.Add(After: _targetSheet);
                         // name the added Sheet
-                        sNewWsName = "SegTemp(byThermalViewer)";
                         // Add(After:) inserts directly after index j, so the new sheet is at j +
                         // 1.
                         app.Worksheets[j + 1].Name = sNewWsName;

@@ -14,7 +14,7 @@ namespace K6PMThermalViewer
             Double
         }
 
-        ListViewItemComparer.ComparerMode[] _columnModes;
+        ComparerMode[] _columnModes;
 
         public int Column
         {
@@ -40,14 +40,14 @@ namespace K6PMThermalViewer
 
         public SortOrder Order { get; set; }
 
-        public ListViewItemComparer.ComparerMode Mode { get; set; }
+        public ComparerMode Mode { get; set; }
 
-        public ListViewItemComparer.ComparerMode[] ColumnModes
+        public ComparerMode[] ColumnModes
         {
             set { _columnModes = value; }
         }
 
-        public ListViewItemComparer(int col, SortOrder ord, ListViewItemComparer.ComparerMode cmod)
+        public ListViewItemComparer(int col, SortOrder ord, ComparerMode cmod)
         {
             // Order is assigned after Column, so any flip made by the setter here is overwritten.
             Column = col;
@@ -78,24 +78,24 @@ namespace K6PMThermalViewer
 
             switch (Mode)
             {
-                case ListViewItemComparer.ComparerMode.String:
-                    compareResult = string.Compare((listviewX).SubItems[Column].Text,
-                        (listviewY).SubItems[Column].Text);
+                case ComparerMode.String:
+                    compareResult = string.Compare(listviewX.SubItems[Column].Text,
+                        listviewY.SubItems[Column].Text);
                     break;
-                case ListViewItemComparer.ComparerMode.Integer:
+                case ComparerMode.Integer:
                     // The text is parsed with the current culture. Empty or non-numeric cells
                     // throw during the sort, and so does an item with fewer sub-items than Column.
-                    compareResult = int.Parse((listviewX).SubItems[Column].Text).
-                        CompareTo(int.Parse((listviewY).SubItems[Column].Text));
+                    compareResult = int.Parse(listviewX.SubItems[Column].Text).
+                        CompareTo(int.Parse(listviewY.SubItems[Column].Text));
                     break;
-                case ListViewItemComparer.ComparerMode.DateTime:
+                case ComparerMode.DateTime:
                     compareResult = DateTime.Compare(
-                        DateTime.Parse((listviewX).SubItems[Column].Text),
-                        DateTime.Parse((listviewY).SubItems[Column].Text));
+                        DateTime.Parse(listviewX.SubItems[Column].Text),
+                        DateTime.Parse(listviewY.SubItems[Column].Text));
                     break;
-                case ListViewItemComparer.ComparerMode.Double:
-                    compareResult = double.Parse((listviewX).SubItems[Column].Text).
-                        CompareTo(double.Parse((listviewY).SubItems[Column].Text));
+                case ComparerMode.Double:
+                    compareResult = double.Parse(listviewX.SubItems[Column].Text).
+                        CompareTo(double.Parse(listviewY.SubItems[Column].Text));
                     break;
             }
 
